@@ -1,0 +1,80 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using LWF;
+
+public class FXAnimation : LWFObject {
+	
+	Element _el;
+	
+	bool _horizontal;
+	
+	string linkage_name = string.Empty;
+	string fileName="row_4";
+	
+	List<Movie> attached_movies = new List<Movie>();
+	
+	private void Start ()
+	{
+		linkage_name="effect_1";
+		
+		string scriptPath = string.Format("Animations/{0}.swf/", fileName);
+		string scriptName = scriptPath + fileName;
+		
+		Load(scriptName, scriptPath, string.Empty);
+		
+		attachMovie();
+	}
+	
+	public void setData(Element el,float delay,bool horizontal)
+	{
+		_horizontal=horizontal;
+		_el=el;
+		Invoke("playAction",delay);
+		Invoke("deleteSelf",2.5f);
+	}
+	
+	private void attachMovie ()
+	{
+		if (lwf != null) {
+			Movie m = lwf.rootMovie.AttachMovie(linkage_name, linkage_name + attached_movies.Count, -1, false);
+			if (m != null) {
+				attached_movies.Add(m);
+			}
+		}
+	}
+	
+	public void play(float delay)
+	{
+		Invoke("playAction",delay);
+		Invoke("deleteSelf",2.5f);
+	}
+	
+	public void playAction()
+	{
+		AudioManager.instance.playMatch(4);
+		
+		if (_horizontal) {
+			transform.localRotation=Quaternion.Euler(new Vector3(0,0,90));
+			
+			Vector3 v=new Vector3(_el.transform.localPosition.x,_el.transform.localPosition.y-0.3f,-10);
+			transform.localPosition=v;
+		}
+		else {
+			
+			Vector3 v=new Vector3(_el.transform.localPosition.x-0.3f,_el.transform.localPosition.y+0.3f,-10);
+			transform.localPosition=v;
+		}
+
+		
+		foreach (Movie m in attached_movies) {
+			m.GotoLabel("action");
+			m.Play();
+		}
+	}
+	
+	private void deleteSelf()
+	{
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,15 @@
+/*
+ * Gender values in the ads API, with Unknown as the first value.
+ */
+#region
+
+
+#endregion
+
+namespace GoogleMobileAds.Api {
+    public enum Gender {
+        Unknown,
+        Male,
+        Female,
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Combinable flags for flipping or rotating a tile, each a single bit in the top byte.
+ */
+using UnityEngine;
+[System.Flags]
+public enum tk2dTileFlags
+{
+    None = 0x00000000,
+    FlipX = 0x01000000,
+    FlipY = 0x02000000,
+    Rot90 = 0x04000000,
+}
