@@ -262,12 +262,11 @@ public class GameDataController : MonoBehaviour {
 			if (_heartsCount<5) {
 				if (_nextHeartTime<=DateTime.Now) {
 					
-					for (int i=0;i<5-_heartsCount;i++) {
-						
-						_nextHeartTime=_nextHeartTime.AddMinutes(heartsSpawnMinutes);
+					for (int i=_heartsCount;i<5;i++) {
 						
 						if (_nextHeartTime<=DateTime.Now) {
 							addHeart(false);
+							_nextHeartTime=_nextHeartTime.AddMinutes(heartsSpawnMinutes);
 						}
 						else {
 							

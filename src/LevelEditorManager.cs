@@ -273,6 +273,7 @@ public class LevelEditorManager : MonoBehaviour
 				ce.AppendChild(xmlDoc.CreateElement("holderType")).InnerText = el.holderType.ToString();
 			}
 		}
+		xmlDoc.Save(Application.dataPath + "/Resources/Levels/level_" + levelIndex + ".xml");
 	}
 	
 }

@@ -70,6 +70,7 @@ public class MapEditor : MonoBehaviour
             item.AppendChild(doc.CreateElement("xPos")).InnerText = temp.position.x.ToString();
             item.AppendChild(doc.CreateElement("yPos")).InnerText = temp.position.y.ToString();
         }
+        doc.Save(Application.dataPath + "/Resources/Levels/tile_" + tileSpriteIndex + ".xml");
     }
 
 	// Use this for initialization

@@ -112,6 +112,7 @@ public class MatrixController : MonoBehaviour
             selectActiveCreators();
             startMatrixInit();
             checkForMoveEnable();
+            DialogsController.instance.showGoalsAnnounce();
             Invoke("selectRandomElementsToPlayActionAnim", Random.Range(2, 5));
         }
     }
@@ -814,6 +815,7 @@ public class MatrixController : MonoBehaviour
                 particles.Play();
                 AudioManager.instance.playHeroTitle();
                 DialogsController.instance.showHeroModeAnnounce();
+                FXManager.instance.addRockets();
             }
             else
             {

@@ -26,11 +26,11 @@ public class UserImageController : MonoBehaviour{
 		Vector3 levelPos;
 
 		if (GameDataController.instance.newLevelUnlocked) {
-			levelPos = MapController.instance.getLevelSelectorPosition (GameDataController.instance.curLevel - 1);
+			levelPos = MapControllerN.instance.getLevelSelectorPosition (GameDataController.instance.curLevel - 1);
 			Invoke ("moveMyImagesToNextLevel", 0.6f);
 
 		} else {
-			levelPos = MapController.instance.getLevelSelectorPosition (GameDataController.instance.curLevel);
+			levelPos = MapControllerN.instance.getLevelSelectorPosition (GameDataController.instance.curLevel);
 		}
 
 		imageObj.transform.localPosition = new Vector3 (levelPos.x, levelPos.y + 0.8f, 10f);
@@ -54,7 +54,7 @@ public class UserImageController : MonoBehaviour{
 
 	public void moveMyImagesToNextLevel(){
 		GameDataController.instance.newLevelUnlocked = false;
-		Vector3 levelPos = MapController.instance.getLevelSelectorPosition (GameDataController.instance.curLevel);
+		Vector3 levelPos = MapControllerN.instance.getLevelSelectorPosition (GameDataController.instance.curLevel);
 
 		TweenParms tParms = new TweenParms();
 		

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class MainMenuController : MonoBehaviour {
+
+	public tk2dUIItem playButton;
+	public tk2dUIItem settingsButton;
+
+	void OnEnable() {
+		playButton.OnClick += playButtonClicked;
+		settingsButton.OnClick += settingsButtonClicked;
+	}
+
+	void OnDisable() {
+		playButton.OnClick -= playButtonClicked;
+		settingsButton.OnClick -= settingsButtonClicked;
+	}
+
+	void Start() {
+		AudioManager.instance.playMainMenuTheme();
+	}
+
+	void playButtonClicked() {
+		Application.LoadLevel("MapMenu");
+	}
+
+	void settingsButtonClicked() {
+		DialogsController.instance.showSettingsDialogMainMenu();
+	}
+}
