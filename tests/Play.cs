@@ -50,6 +50,8 @@ public sealed class Play : IDisposable
     public static T Find<T>(string name) where T : Component =>
         Engine.Objects.Where(o => o.name == name && o.activeInHierarchy).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
 
+    public static IEnumerable<T> All<T>() => Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>());
+
     public static bool Shown(string name) => Engine.Objects.Any(o => o.name == name && o.activeInHierarchy);
 
     public Play Tap(Component c) => Do(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", c.transform.position.x, c.transform.position.y));
@@ -62,28 +64,25 @@ public sealed class Play : IDisposable
         return Do("click playButton");
     }
 
-    // Writes a level of fixed elements, rows top to bottom ("x" an inactive cell), that the game then reads.
+    // Writes a level of fixed elements, rows top to bottom: a type, "x" an inactive cell, a suffix
+    // "i" for ice, "g" for a grass cover. The types under 100 on it are the ones that fall in.
     public int Level(int index, int moves, string goals, params string[] rows)
     {
-        int width = rows[0].Split(' ').Length, height = rows.Length;
-        string[,] cells = new string[width, height];
-        for (int r = 0; r < height; r++)
-            for (int c = 0; c < width; c++) cells[c, r] = rows[r].Split(' ')[c];
-        var xml = new System.Text.StringBuilder("<document><settings width=\"" + width + "\" height=\"" + height + "\" movesCount=\"" + moves
-            + "\" oneStarCount=\"3\" twoStarCount=\"6\" threeStarCount=\"9\" isBoss=\"0\" /><activeElements>");
-        foreach (string t in new[] { "1", "2", "3", "4" }) xml.Append("<element><type>" + t + "</type><chance>25</chance></element>");
-        xml.Append("</activeElements><goalElements>");
-        foreach (string g in goals.Split(' ')) xml.Append("<element><type>" + g.Split(':')[0] + "</type><goalCount>" + g.Split(':')[1] + "</goalCount></element>");
-        xml.Append("</goalElements><inactiveCells>");
-        for (int i = 0; i < width * height; i++) if (cells[i / height, i % height] == "x") xml.Append("<cell><index>" + i + "</index></cell>");
-        xml.Append("</inactiveCells><elementsOnMatrix>");
-        for (int i = 0; i < width * height; i++)
-            if (cells[i / height, i % height] != "x") xml.Append("<element><type>" + cells[i / height, i % height].TrimEnd('i') + "</type><index>" + i + "</index></element>");
-        xml.Append("</elementsOnMatrix><elementsHolders>");
-        for (int i = 0; i < width * height; i++) if (cells[i / height, i % height].EndsWith("i")) xml.Append("<holder><index>" + i + "</index><holderType>1</holderType></holder>");
-        xml.Append("</elementsHolders></document>");
+        string[][] cells = rows.Select(r => r.Split(' ')).ToArray();
+        int height = rows.Length;
+        var all = Enumerable.Range(0, cells[0].Length * height).Select(i => (i, cell: cells[i % height][i / height], type: cells[i % height][i / height].TrimEnd('i', 'g'))).ToList();
+        string List(string tag, IEnumerable<string> items) => "<" + tag + ">" + string.Concat(items) + "</" + tag + ">";
+        string xml = "<document><settings width=\"" + cells[0].Length + "\" height=\"" + height + "\" movesCount=\"" + moves
+            + "\" oneStarCount=\"3\" twoStarCount=\"6\" threeStarCount=\"9\" isBoss=\"0\" />"
+            + List("activeElements", all.Where(c => c.type != "x" && int.Parse(c.type) < 100).Select(c => c.type).Distinct().Select(t => "<element><type>" + t + "</type><chance>25</chance></element>"))
+            + List("goalElements", goals.Split(' ').Select(g => "<element><type>" + g.Split(':')[0] + "</type><goalCount>" + g.Split(':')[1] + "</goalCount></element>"))
+            + List("inactiveCells", all.Where(c => c.type == "x").Select(c => "<cell><index>" + c.i + "</index></cell>"))
+            + List("cellsCover", all.Where(c => c.cell.EndsWith("g")).Select(c => "<cover><index>" + c.i + "</index><coverType>1</coverType></cover>"))
+            + List("elementsOnMatrix", all.Where(c => c.type != "x").Select(c => "<element><type>" + c.type + "</type><index>" + c.i + "</index></element>"))
+            + List("elementsHolders", all.Where(c => c.cell.EndsWith("i")).Select(c => "<holder><index>" + c.i + "</index><holderType>1</holderType></holder>"))
+            + "</document>";
         string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "level_" + index + ".xml");
-        File.WriteAllText(file, xml.ToString());
+        File.WriteAllText(file, xml);
         files.Add(file);
         return index;
     }
@@ -94,7 +93,8 @@ public sealed class Play : IDisposable
         GameDataController.instance.selectedLevel = level;
         LevelParser.readLevel(level);
         Application.LoadLevel("GamePlayScene");
-        return Do("wait 0");
+        player.RunUntilIdle();
+        return this;
     }
 
     // The board as rows of element types, "." where a cell has none.

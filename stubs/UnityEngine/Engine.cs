@@ -133,12 +133,13 @@ namespace UnityEngine
         internal static void Activate(GameObject root, bool active)
         {
             if (active) { WakeTree(root); return; }
-            foreach (Transform t in root.transform.Tree().Where(t => t.gameObject.activeSelf))
-                foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
-                {
-                    if (mb.enabled && mb.awoken) mb.Call("OnDisable");
-                    coroutines.RemoveAll(c => c.owner == mb);
-                }
+            foreach (MonoBehaviour mb in root.components.OfType<MonoBehaviour>().ToList())
+            {
+                if (mb.enabled && mb.awoken) mb.Call("OnDisable");
+                coroutines.RemoveAll(c => c.owner == mb);
+            }
+            foreach (Transform child in root.transform.children.ToList())
+                if (child.gameObject.activeSelf) Activate(child.gameObject, false);
         }
 
         internal static void Destroy(Object obj, float delay)
