@@ -167,6 +167,9 @@ public class CommandReader
         List<MatrixCell> cells = m.editor_getCells();
         List<Element> elements = m.editor_getElements();
         int columns = cells.Count == 0 ? 0 : cells.Max(c => c.columnId) + 1, rows = cells.Count == 0 ? 0 : cells.Max(c => c.rowId) + 1;
+        if (columns > 1 && rows > 1)
+            Engine.Print("board from " + cells[0].transform.position + ", next column +" + (cells[rows].transform.position - cells[0].transform.position)
+                + ", next row +" + (cells[1].transform.position - cells[0].transform.position));
         for (int r = 0; r < rows; r++)
             Engine.Print("board " + string.Join(" ", Enumerable.Range(0, columns).Select(c =>
             {

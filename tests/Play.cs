@@ -43,6 +43,12 @@ public sealed class Play : IDisposable
         return this;
     }
 
+    public Play Frames(int count)
+    {
+        player.RunFrames(count);
+        return this;
+    }
+
     public bool Printed(string line) => log.Contains(line);
     public int Count(string line) => log.Count(l => l == line);
     public void Clear() => log.Clear();
