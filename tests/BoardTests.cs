@@ -34,7 +34,7 @@ public class BoardTests
     public void ASwapThatMakesNothingGoesBackAndOneThatMatchesCascades()
     {
         using var play = new Play();
-        play.Board(play.Level(901, 10, "1:3",
+        play.Board(play.Level(901, 10, "1:3 4:9",
             "3 4 1 4 3",
             "4 3 2 3 4",
             "1 1 4 3 1",
@@ -53,6 +53,11 @@ public class BoardTests
         // The three strawberries of column 2 went to the goal; the carrot above fell into row 4,
         // whose three carrots then went in a cascade, with its chain sound.
         Assert.Equal(3, Goal(1).collectedCount);
+        Assert.Equal("3 / 3", Goal(1).goalText.text);
+        int collected = Goal(1).collectedCount + Goal(4).collectedCount;
+        Assert.Equal(70000 / 12 * collected, UpperPanelController.instance.score);
+        Assert.Equal(collected >= 9 ? 3 : collected >= 6 ? 2 : 1, UpperPanelController.instance.starsAchiviedCount);
+        Assert.True(Play.All<ProgressStar>().First().fullStar.gameObject.activeSelf);
         Assert.True(two == null);
         Assert.True(play.Printed("[audio] play chain_1"));
         Assert.Equal(25, MatrixController.instance.editor_getElements().Count);
@@ -140,5 +145,16 @@ public class BoardTests
         play.Board(play.Level(908, 10, "1:3", "1 2 1 2", "3 2 3 1", "1 1 3 3", "3 1 2 1"));
         Assert.NotEqual("1 2 1 2/3 2 3 1/1 1 3 3/3 1 2 1", Play.Rows());
         Assert.Equal(16, MatrixController.instance.editor_getElements().Count);
+    }
+
+    [Fact]
+    public void AMissingLevelIsReportedAndLeavesNoGoals()
+    {
+        using var play = new Play();
+        LevelParser.readLevel(1);
+        LevelParser.readLevel(999);
+        Assert.True(play.Printed("error: XML load error"));
+        Assert.Equal(0, LevelData.instance.getGoalElementsCount());
+        Assert.Empty(LevelData.instance.getActiveElementsTypeList());
     }
 }
