@@ -22,7 +22,7 @@ namespace UnityEngine
         internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static List<Invocation> invokes = new List<Invocation>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
-        static List<(Object obj, float due)> destroys = new List<(Object, float)>();
+        static List<Object> destroys = new List<Object>();
         static string pendingLevel;
 
         public static Action<string> Print = Console.WriteLine;
@@ -33,8 +33,8 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Objects => objects.Where(o => !o.destroyed);
 
-        // Busy while a level load, a Start, a coroutine, a one-off Invoke or a timed Destroy is pending.
-        public static bool Busy => pendingLevel != null || coroutines.Count > 0 || destroys.Count > 0 || invokes.Any(i => i.repeat < 0)
+        // Busy while a level load, a Start, a coroutine or a one-off Invoke is pending.
+        public static bool Busy => pendingLevel != null || coroutines.Count > 0 || invokes.Any(i => i.repeat < 0)
             || behaviours.Any(b => !b.started && !b.destroyed && b.isActiveAndEnabled);
 
         public static void Reset(params Assembly[] game)
@@ -81,7 +81,7 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToList())
                 if (coroutines.Contains(c) && Time.time >= c.resumeAt) Step(c);
             Each("LateUpdate");
-            foreach (var d in destroys.Where(d => d.due <= Time.time).ToList()) { destroys.Remove(d); DestroyNow(d.obj); }
+            foreach (Object d in destroys.ToList()) { destroys.Remove(d); DestroyNow(d); }
             if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadScene(level); }
             Input.EndFrame();
         }
@@ -106,11 +106,6 @@ namespace UnityEngine
                 return;
             }
             coroutines.Remove(c);
-        }
-
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-        {
-            invokes.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
         }
 
         internal static void LoadLevel(string name) => pendingLevel = name;
@@ -142,9 +137,9 @@ namespace UnityEngine
                 if (child.gameObject.activeSelf) Activate(child.gameObject, false);
         }
 
-        internal static void Destroy(Object obj, float delay)
+        internal static void Destroy(Object obj)
         {
-            if (!(obj is null) && !obj.destroyed) destroys.Add((obj, Time.time + delay));
+            if (!(obj is null) && !obj.destroyed) destroys.Add(obj);
         }
 
         static void DestroyNow(Object obj)
@@ -214,8 +209,6 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) => Engine.LoadLevel(name);
         public static void LoadLevel(int index) => Engine.LoadLevel(Engine.scenes[index]);
-        public static void OpenURL(string url) => Engine.Print("[url] " + url);
-        public static void Quit() => Engine.quit = true;
     }
 
     public static class Screen

@@ -29,8 +29,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Prefab.Copy(original);
         public static T Instantiate<T>(T original) where T : Object => (T)Prefab.Copy(original);
-        public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
-        public static void Destroy(Object obj, float delay) => Engine.Destroy(obj, delay);
+        public static void Destroy(Object obj) => Engine.Destroy(obj);
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -148,8 +147,9 @@ namespace UnityEngine
             return null;
         }
 
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+            Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, due = Time.time + time, repeat = repeatRate });
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
         public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.target == this && i.method == methodName);
 
@@ -162,7 +162,6 @@ namespace UnityEngine
             Engine.Step(c);
             return c;
         }
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
     }
 
     public class Coroutine
@@ -236,6 +235,5 @@ namespace UnityEngine
 
         public Vector3 eulerAngles => rotation.eulerAngles;
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-        public void Translate(Vector3 v) => localPosition = localPosition + v;
     }
 }

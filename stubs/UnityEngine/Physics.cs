@@ -62,12 +62,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute;
+        public bool loop;
         public float volume = 1;
 
-        public void Play() => Report(clip, mute || volume == 0);
-        public void Stop() { }
-        public void PlayOneShot(AudioClip c) => Report(c, mute || volume == 0);
+        public void Play() => Report(clip, volume == 0);
         public static void PlayClipAtPoint(AudioClip c, Vector3 position) => Report(c, false);
 
         static void Report(AudioClip c, bool muted)
@@ -78,8 +76,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        public void Play() { }
     }
 
     public static class Handheld

@@ -11,7 +11,6 @@ public class tk2dBaseSprite : MonoBehaviour
     public string spriteName;
     // In world units before scaling; a BoxCollider left without a size takes it.
     public Vector2 size;
-    public Color color = Color.white;
     public tk2dSpriteCollectionData collection;
 
     public void SetSprite(string name) => spriteName = name;
@@ -26,10 +25,7 @@ public class tk2dBaseSprite : MonoBehaviour
 
 public class tk2dSprite : tk2dBaseSprite { }
 
-public class tk2dSpriteCollectionData : MonoBehaviour
-{
-    public string[] spriteNames;
-}
+public class tk2dSpriteCollectionData : MonoBehaviour { }
 
 public class tk2dTextMesh : MonoBehaviour
 {
@@ -39,15 +35,13 @@ public class tk2dTextMesh : MonoBehaviour
 
 public class tk2dUIItem : MonoBehaviour
 {
-    public event Action OnDown, OnRelease, OnClick;
+    public event Action OnClick;
     public GameObject sendMessageTarget;
     public string SendMessageOnClickMethodName = "";
 
     // A press and release on the item, as the player's tap and click make it.
     public void Click()
     {
-        OnDown?.Invoke();
-        OnRelease?.Invoke();
         OnClick?.Invoke();
         if (sendMessageTarget != null && SendMessageOnClickMethodName != "") sendMessageTarget.SendMessage(SendMessageOnClickMethodName);
     }
