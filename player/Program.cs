@@ -49,7 +49,7 @@ public class CommandReader
                 case "drag": Drag(World(w[1], w[2]), World(w[3], w[4])); break;
                 case "click": Click(w[1]); break;
                 case "type": Find<tk2dUITextInput>(w[1]).Text = string.Join(" ", w.Skip(2)); RunFrames(1); break;
-                case "key": Input.SetKeyUp(KeyCode.Escape); RunUntilIdle(); break;
+                case "key" when w[1] == "escape": Input.SetKeyUp(KeyCode.Escape); RunUntilIdle(); break;
                 case "wait": RunFrames((int)(F(w[1]) * 60)); break;
                 case "show": Show(w.Length > 1 ? w[1] : null); break;
                 case "quit": Engine.quit = true; break;

@@ -39,10 +39,11 @@ public class tk2dUIItem : MonoBehaviour
     public GameObject sendMessageTarget;
     public string SendMessageOnClickMethodName = "";
 
-    // A press and release on the item, as the player's tap and click make it.
+    // A press and release on the item, as the player's tap and click make it; a handler's exception is logged.
     public void Click()
     {
-        OnClick?.Invoke();
+        try { OnClick?.Invoke(); }
+        catch (Exception e) { Debug.LogError(e.ToString()); }
         if (sendMessageTarget != null && SendMessageOnClickMethodName != "") sendMessageTarget.SendMessage(SendMessageOnClickMethodName);
     }
 }
