@@ -42,7 +42,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear();
             pendingLevel = null; quit = false;
-            Time.time = 0; Time.frameCount = 0; Time.timeScale = 1;
+            Time.time = 0; Time.timeScale = 1;
             Application.loadedLevel = -1; Application.loadedLevelName = null;
             Input.mousePosition = Vector3.zero; Input.EndFrame();
             PlayerPrefs.folder = null;
@@ -60,7 +60,6 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            Time.frameCount++;
             Time.time += Time.deltaTime;
             for (bool more = true; more;)
             {
@@ -178,7 +177,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float timeScale = 1;
         public static float deltaTime => timeScale / 60f;
     }
