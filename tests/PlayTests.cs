@@ -90,7 +90,11 @@ public class PlayTests
         Input.mousePosition = Camera.main.WorldToScreenPoint(MatrixController.instance.getElemetWithIndex(12).transform.position);
         Input.SetButtonDown("Fire1");
         var seen = new System.Collections.Generic.HashSet<string>();
-        for (int i = 0; i < 600; i++) seen.UnionWith(play.Frames(1) != null ? Engine.Objects.Select(o => o.name) : null);
+        for (int i = 0; i < 600; i++)
+        {
+            play.Frames(1);
+            seen.UnionWith(Engine.Objects.Select(o => o.name));
+        }
         Assert.Contains("elementCountAnnouncer", seen);
         Assert.Contains("heroModeAnnounce", seen);
         Assert.True(MatrixController.instance._heromode);
