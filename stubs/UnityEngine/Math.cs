@@ -120,7 +120,6 @@ namespace UnityEngine
     {
         public Transform transform;
         public Collider collider;
-        public Vector3 point;
     }
 
     public static class Mathf

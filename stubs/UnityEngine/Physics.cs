@@ -33,7 +33,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         // Left at zero, the size of the sprite on the same object is taken.
         public Vector3 size;
 
@@ -41,7 +40,7 @@ namespace UnityEngine
         {
             Vector3 s = size;
             if (s.x == 0 && s.y == 0) s = GetComponent<tk2dBaseSprite>()?.size ?? Vector2.zero;
-            Vector3 scale = transform.lossyScale, c = transform.position + Vector3.Scale(scale, center);
+            Vector3 scale = transform.lossyScale, c = transform.position;
             return System.Math.Abs(p.x - c.x) * 2 <= System.Math.Abs(s.x * scale.x) && System.Math.Abs(p.y - c.y) * 2 <= System.Math.Abs(s.y * scale.y);
         }
     }
@@ -54,7 +53,7 @@ namespace UnityEngine
             BoxCollider best = Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<BoxCollider>())
                 .Where(c => c.enabled && c.transform.position.z >= ray.origin.z && c.Contains(ray.origin))
                 .OrderBy(c => c.transform.position.z).FirstOrDefault();
-            hit = new RaycastHit { collider = best, transform = best?.transform, point = best == null ? default : new Vector3(ray.origin.x, ray.origin.y, best.transform.position.z) };
+            hit = new RaycastHit { collider = best, transform = best?.transform };
             return best != null;
         }
     }
