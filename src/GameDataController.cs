@@ -265,8 +265,8 @@ public class GameDataController : MonoBehaviour {
 					for (int i=_heartsCount;i<5;i++) {
 						
 						if (_nextHeartTime<=DateTime.Now) {
-							addHeart(false);
 							_nextHeartTime=_nextHeartTime.AddMinutes(heartsSpawnMinutes);
+							addHeart(false);
 						}
 						else {
 							
@@ -361,11 +361,11 @@ public class GameDataController : MonoBehaviour {
 		}
 
 		
-		saveStats();
-
 		if (checkTimer) {
 			checkForHeartTimer();
 		}
+
+		saveStats();
 	}
 	
 	public void reduceHeart ()
@@ -377,8 +377,8 @@ public class GameDataController : MonoBehaviour {
 				Panel.instance.updateHeartsCountLabel();
 			}
 			
-			saveStats();
 			checkForHeartTimer();
+			saveStats();
 		}
 	}
 	

@@ -13,9 +13,9 @@ public class SavedDataTests
         GameDataController data = GameDataController.instance;
         Assert.Equal(1, data.launchesCount);
         data.addCoins(25);
-        data.reduceHeart();
         data.reduceBoosterType(2);
         data.addCompletedLevel(1, 100, 2);
+        data.reduceHeart();
 
         play.Start();
         data = GameDataController.instance;
@@ -42,6 +42,11 @@ public class SavedDataTests
         Assert.Equal(7, GameDataController.instance.getCoinsCount());
         Assert.Equal(3, GameDataController.instance.getCountForBoosterType(2));
         // Hearts were due 70, 40 and 10 minutes ago (30 minutes a heart); the next comes in 20.
+        Assert.Equal(4, GameDataController.instance.getHeartsCount());
+        Assert.InRange(GameDataController.instance.timeToNextHeart.TotalMinutes, 19, 20);
+
+        // The hearts it earned are not given again at the start after.
+        play.Start();
         Assert.Equal(4, GameDataController.instance.getHeartsCount());
         Assert.InRange(GameDataController.instance.timeToNextHeart.TotalMinutes, 19, 20);
     }
