@@ -147,7 +147,7 @@ public class CommandReader
             return;
         }
         GameObject go = Engine.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy) ?? throw new ArgumentException("no active object " + name);
-        Engine.Print(go.name + " " + go.transform.position);
+        Engine.Print(go.name + " " + go.transform.position + " rotation " + go.transform.eulerAngles);
         foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
             Engine.Print("  " + c.GetType().Name + ": " + string.Join(", ", Values(c)));
     }
