@@ -15,10 +15,6 @@ public class MainMenuController : MonoBehaviour {
 		settingsButton.OnClick -= settingsButtonClicked;
 	}
 
-	void Start() {
-		AudioManager.instance.playMainMenuTheme();
-	}
-
 	void playButtonClicked() {
 		Application.LoadLevel("MapMenu");
 	}

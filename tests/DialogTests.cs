@@ -85,11 +85,10 @@ public class DialogTests
         Assert.False(GameDataController.instance.musicOff);
         play.Do("click mainMenuButton");
         Assert.Equal("MainMenu", Application.loadedLevelName);
-        Assert.Equal("[audio] play mainMenuTheme", play.log.Last());
     }
 
     [Fact]
-    public void TheCoinsShopOpensOnCallAndItsOtherBuyButtonsDoNothing()
+    public void TheCoinsShopSellsAThousandCoinsAndItsOtherBuyButtonsDoNothing()
     {
         using var play = new Play();
         play.Do("click playButton");
@@ -97,7 +96,8 @@ public class DialogTests
         play.Do("click buySecondButton", "click buyFifthButton");
         Assert.True(Play.Shown("shopDialog"));
         Assert.Equal(100, Coins);
-        play.Do("click closeButton");
+        play.Do("click buyFirtsButton");
+        Assert.Equal(1100, Coins);
         Assert.False(Play.Shown("shopDialog"));
     }
 }

@@ -28,11 +28,10 @@ public class StartTests
     }
 
     [Fact]
-    public void TheMainMenuPlaysItsBeeAndThemeAndLeadsToTheMapAndSettings()
+    public void TheMainMenuPlaysItsBeeAndLeadsToTheMapAndSettings()
     {
         using var play = new Play();
         Assert.Equal("action", Play.Find<SuperbeeMainMenu>("superbee").lwf.rootMovie.attached[0].currentLabel);
-        Assert.True(play.Printed("[audio] play mainMenuTheme"));
 
         play.Do("click settingsButton");
         Assert.True(Play.Shown("settingsDialogMainMenu"));

@@ -11,9 +11,7 @@ namespace GoogleMobileAds.Api
 {
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
-        public readonly int width, height;
-        public AdSize(int width, int height) { this.width = width; this.height = height; }
+        public static readonly AdSize Banner = new AdSize();
     }
 
     public class AdRequest
@@ -29,9 +27,7 @@ namespace GoogleMobileAds.Api
         readonly IGoogleMobileAdsBannerClient client = new PrintingAdsClient();
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) => client.CreateBannerView(adUnitId, adSize, position);
         public void LoadAd(AdRequest request) => client.LoadAd(request);
-        public void Show() => client.ShowBannerView();
         public void Hide() => client.HideBannerView();
-        public void Destroy() => client.DestroyBannerView();
     }
 
     public class InterstitialAd
@@ -41,7 +37,6 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) => client.LoadAd(request);
         public bool IsLoaded() => client.IsLoaded();
         public void Show() => client.ShowInterstitial();
-        public void Destroy() => client.DestroyInterstitial();
     }
 }
 

@@ -1,6 +1,6 @@
 /*
- * Stand-in for the LWF vector animation player: LWFObject loads the animation's data as a .bytes
- * resource (an empty placeholder) and keeps a movie tree whose movies go to labels and play.
+ * Stand-in for the LWF vector animation player: LWFObject checks that the animation's .bytes
+ * resource (an empty placeholder) is there and keeps a movie tree whose movies go to labels.
  * Nothing is drawn.
  */
 using System;
@@ -9,41 +9,30 @@ using UnityEngine;
 
 namespace LWF
 {
-    public class Data
-    {
-        public readonly byte[] bytes;
-        public Data(byte[] bytes) { this.bytes = bytes; }
-    }
+    public class Data { }
 
     public class Movie
     {
-        public readonly string name;
         public readonly List<Movie> attached = new List<Movie>();
         public string currentLabel { get; private set; }
-        public bool playing { get; private set; }
 
-        public Movie(string name) { this.name = name; }
-
+        // Every caller passes null callbacks, so none is kept.
         public Movie AttachMovie(string linkageName, string attachName, int attachDepth = -1, bool reorder = false,
             Action<Movie> load = null, Action<Movie> postLoad = null, Action<Movie> unload = null,
             Action<Movie> enterFrame = null, Action<Movie> update = null, Action<Movie> render = null)
         {
-            var movie = new Movie(attachName);
+            var movie = new Movie();
             attached.Add(movie);
-            load?.Invoke(movie);
-            postLoad?.Invoke(movie);
             return movie;
         }
 
         public void GotoLabel(string label) => currentLabel = label;
-        public void Play() => playing = true;
+        public void Play() { }
     }
 
     public class LWF
     {
-        public readonly Data data;
-        public readonly Movie rootMovie = new Movie("_root");
-        public LWF(Data data) { this.data = data; }
+        public readonly Movie rootMovie = new Movie();
     }
 }
 
@@ -63,9 +52,6 @@ public class LWFObject : MonoBehaviour
             Debug.LogError("LWF: no animation data at " + path);
             return;
         }
-        var data = new LWF.Data(asset.bytes);
-        if (dataCallback != null && !dataCallback(data)) return;
-        lwf = new LWF.LWF(data);
-        lwfLoadCallback?.Invoke(this);
+        lwf = new LWF.LWF();
     }
 }

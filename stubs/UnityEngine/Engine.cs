@@ -1,6 +1,6 @@
 /*
  * Stand-in for the engine's runtime: the frame loop at a fixed 1/60 s step (Start, Update, Invoke,
- * coroutines, LateUpdate, deferred Destroy, LoadLevel at the end of the frame), scenes, time,
+ * coroutines, deferred Destroy, LoadLevel at the end of the frame), scenes, time,
  * Application, Screen, Input, Random, Debug, PlayerPrefs and Resources.
  */
 using System;
@@ -42,7 +42,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear();
             pendingLevel = null; quit = false;
-            Time.time = 0; Time.timeScale = 1;
+            Time.time = 0;
             Application.loadedLevel = -1; Application.loadedLevelName = null;
             Input.mousePosition = Vector3.zero; Input.EndFrame();
             PlayerPrefs.folder = null;
@@ -79,7 +79,6 @@ namespace UnityEngine
             }
             foreach (Coroutine c in coroutines.ToList())
                 if (coroutines.Contains(c) && Time.time >= c.resumeAt) Step(c);
-            Each("LateUpdate");
             foreach (Object d in destroys.ToList()) { destroys.Remove(d); DestroyNow(d); }
             if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadScene(level); }
             Input.EndFrame();
@@ -177,11 +176,10 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float timeScale = 1;
-        public static float deltaTime => timeScale / 60f;
+        public static float deltaTime => 1 / 60f;
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor }
+    public enum RuntimePlatform { Android }
 
     public enum KeyCode { Escape }
 
@@ -297,7 +295,6 @@ namespace UnityEngine
 
     public class Texture2D : Object { }
 
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

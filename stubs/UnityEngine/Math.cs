@@ -119,7 +119,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform;
-        public Collider collider;
     }
 
     public static class Mathf

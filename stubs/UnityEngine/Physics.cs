@@ -53,7 +53,7 @@ namespace UnityEngine
             BoxCollider best = Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<BoxCollider>())
                 .Where(c => c.enabled && c.transform.position.z >= ray.origin.z && c.Contains(ray.origin))
                 .OrderBy(c => c.transform.position.z).FirstOrDefault();
-            hit = new RaycastHit { collider = best, transform = best?.transform };
+            hit = new RaycastHit { transform = best?.transform };
             return best != null;
         }
     }
