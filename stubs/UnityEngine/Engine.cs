@@ -67,7 +67,8 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in behaviours.ToList())
                     if (!mb.destroyed && !mb.started && mb.isActiveAndEnabled) { mb.started = more = true; mb.Call("Start"); }
             }
-            Each("Update");
+            foreach (MonoBehaviour mb in behaviours.ToList())
+                if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) mb.Call("Update");
             foreach (Invocation i in invokes.Where(i => i.due <= Time.time).OrderBy(i => i.due).ToList())
             {
                 if (!invokes.Contains(i)) continue;
@@ -82,12 +83,6 @@ namespace UnityEngine
             foreach (Object d in destroys.ToList()) { destroys.Remove(d); DestroyNow(d); }
             if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadScene(level); }
             Input.EndFrame();
-        }
-
-        static void Each(string method)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToList())
-                if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) mb.Call(method);
         }
 
         internal static void Step(Coroutine c)
