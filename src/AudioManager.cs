@@ -11,8 +11,7 @@ using UnityEngine;
 public class AudioManager : MonoBehaviour { 
 
     /// <summary>
-    /// Either 100 or 0; turnOffMusic sets it, and playMainMenuTheme and playGameplayTheme copy it
-    /// onto themeSource.
+    /// Either 100 or 0; turnOffMusic sets it, and every theme copies it onto themeSource.
     /// </summary>
     private float musicVolume = 100f;
     /// <summary>
@@ -142,7 +141,7 @@ public class AudioManager : MonoBehaviour {
 
 	public void playHeromodeTheme() {
 		themeClip = (AudioClip)Resources.Load("Audio/music/heromodeTheme");
-		themeSource.volume = 100;
+		themeSource.volume = musicVolume;
 		themeSource.clip = themeClip;
 		themeSource.loop = true;
 		themeSource.Play();
@@ -162,14 +161,13 @@ public class AudioManager : MonoBehaviour {
     }
 
 	public void playLevelCompletedTheme() {
-		// This theme is gated by the effects switch, not the music switch, unlike the menu and
-		// gameplay themes.
+		// Unlike the menu and gameplay themes, this theme is also gated by the effects switch.
 		if (soundsVolume == 0) {
 			return;
 		}
 
 		themeClip = (AudioClip)Resources.Load("Audio/music/levelCompletedTheme");
-		themeSource.volume = 100;
+		themeSource.volume = musicVolume;
 		themeSource.clip = themeClip;
 		themeSource.loop = true;
 		themeSource.Play();
@@ -181,7 +179,7 @@ public class AudioManager : MonoBehaviour {
 		}
 		
 		themeClip = (AudioClip)Resources.Load("Audio/music/levelFailedTheme");
-		themeSource.volume = 100;
+		themeSource.volume = musicVolume;
 		themeSource.clip = themeClip;
 		themeSource.loop = true;
 		themeSource.Play();

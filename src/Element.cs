@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Holoville.HOTween;
+using Holoville.HOTween.Core;
 using UnityEngine;
 
 public class Element : MonoBehaviour {
@@ -224,8 +225,8 @@ public class Element : MonoBehaviour {
 			}
 
 		} else if (_type >= 501) {
-			testSprite.SetSprite("type_503");
 			if (_type == 501) {
+				testSprite.SetSprite("type_503");
 				life = 4;
 			}
 			if (_type == 601) {
@@ -357,14 +358,14 @@ public class Element : MonoBehaviour {
 		TweenParms param = new TweenParms();
 		param.Prop("localPosition", pos);
 		param.Ease(EaseType.Linear);
+		TweenDelegate.TweenCallback onComplete = setTime;
 		if (callCompleted) {
-			param.OnComplete(callSwitchCompleted);
-		} else {
-			param.OnComplete(setTime);
+			onComplete = callSwitchCompleted;
 		}
 		if (changeCanMove) {
-			param.OnComplete(callSetCanMoveToTrue);
+			onComplete += callSetCanMoveToTrue;
 		}
+		param.OnComplete(onComplete);
 		param.Delay(0.01f);
 		HOTween.To(gameObject.transform, 0.2f, param);
 	}

@@ -211,7 +211,7 @@ public class GameDataController : MonoBehaviour {
 	{
 		curLevel=testLevelCount;
 		
-		for (int i=0;i<testLevelCount;i++) {
+		for (int i=1;i<testLevelCount;i++) {
 			LevelProgressData d=new LevelProgressData();
 			
 			d.stars=3;

@@ -63,10 +63,10 @@ public class LevelParser : MonoBehaviour {
 						if (data.Name == "chance") {
 							chance = int.Parse (data.InnerText);
 						}
-						if (chance > 0) {
-							LevelData.instance.addActiveElementType (type);
-							LevelData.instance.addActiveElementChance (chance);
-						}
+					}
+					if (chance > 0) {
+						LevelData.instance.addActiveElementType (type);
+						LevelData.instance.addActiveElementChance (chance);
 					}
 				}
 			}
@@ -86,10 +86,10 @@ public class LevelParser : MonoBehaviour {
 						if (data.Name == "goalCount") {
 							int.TryParse(data.InnerText, out goalCount);
 						}
-						if (goalCount > 0) {
-							LevelData.instance.addElementGoalType (type);
-							LevelData.instance.addElementGoalCount (goalCount);
-						}
+					}
+					if (goalCount > 0) {
+						LevelData.instance.addElementGoalType (type);
+						LevelData.instance.addElementGoalCount (goalCount);
 					}
 				}
 			}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public class MapEditor : MonoBehaviour
 {
@@ -67,8 +68,8 @@ public class MapEditor : MonoBehaviour
 
             XmlElement item = (XmlElement)mainElement.AppendChild(doc.CreateElement("l_selector"));
             item.AppendChild(doc.CreateElement("type")).InnerText = temp.selectorType.ToString();
-            item.AppendChild(doc.CreateElement("xPos")).InnerText = temp.position.x.ToString();
-            item.AppendChild(doc.CreateElement("yPos")).InnerText = temp.position.y.ToString();
+            item.AppendChild(doc.CreateElement("xPos")).InnerText = temp.position.x.ToString(CultureInfo.InvariantCulture);
+            item.AppendChild(doc.CreateElement("yPos")).InnerText = temp.position.y.ToString(CultureInfo.InvariantCulture);
         }
         doc.Save(Application.dataPath + "/Resources/Levels/tile_" + tileSpriteIndex + ".xml");
     }

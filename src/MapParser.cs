@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public class MapParser : MonoBehaviour
 {
@@ -43,12 +44,12 @@ public class MapParser : MonoBehaviour
 
                             if (node.Name == "xPos")
                             {
-                                lvData.xPos = float.Parse(node.InnerText);
+                                lvData.xPos = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                             }
 
                             if (node.Name == "yPos")
                             {
-                                lvData.yPos = float.Parse(node.InnerText);
+                                lvData.yPos = float.Parse(node.InnerText, CultureInfo.InvariantCulture);
                             }
                         }
 

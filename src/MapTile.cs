@@ -46,7 +46,7 @@ public class MapTile : MonoBehaviour
 
         tileSprite.SetSprite(sprId.ToString());
         clearSelectors();
-        if (_tileId <= MapControllerN.instance.mapLenght)
+        if (_tileId > 0 && _tileId <= MapControllerN.instance.mapLenght)
         {
             loadSelectors();
         }

@@ -97,8 +97,8 @@ public class MatrixController : MonoBehaviour
             AudioManager.instance.playGameplayTheme();
         }
 
-        columnsWithCreators = new int[columnsCount];
-        elementsStartPos = new Vector3[columnsCount];
+        columnsWithCreators = new int[LevelData.instance.matrixWidth];
+        elementsStartPos = new Vector3[LevelData.instance.matrixWidth];
 
         rowsCount = LevelData.instance.matrixHeight;
         columnsCount = LevelData.instance.matrixWidth;
@@ -122,7 +122,7 @@ public class MatrixController : MonoBehaviour
         int matrixCellIndex = 0;
 
         float posX = 0 - (columnsCount - 1) * (offsetX / 2);
-        float posY = 0 + (rowsCount - 1) * (offsetX / 2);
+        float posY = 0 + (rowsCount - 1) * (offsetY / 2);
 
         if (ProjectSettings.instance.isEditor)
         {
@@ -213,7 +213,7 @@ public class MatrixController : MonoBehaviour
 
             if (!ProjectSettings.instance.isEditor)
             {
-                posY = 0+(rowsCount-1)*(offsetX/2);
+                posY = 0+(rowsCount-1)*(offsetY/2);
             }
             else
             {
@@ -1315,7 +1315,7 @@ public class MatrixController : MonoBehaviour
 
         foreach(Element l in mcList)
         {
-            l.shoudBeRemoved = true;
+            l.shoudBeRemoved = !findForInit;
         }
 
         matchesList.Add(mcList);
@@ -1525,7 +1525,7 @@ public class MatrixController : MonoBehaviour
                 {
                     _elementsToDeleteCount--;
                     moveComplicatedElement(matchesList[i]);
-                    break;
+                    continue;
                 }
             }
 
@@ -1646,7 +1646,7 @@ public class MatrixController : MonoBehaviour
 
             TweenParms parms = new TweenParms();
 
-            parms.Prop("localPosition", elsList[0].transform.position);
+            parms.Prop("localPosition", elsList[0].transform.localPosition);
             parms.Ease(EaseType.Linear);
 
             if (i == elsList.Count - 1)
@@ -2066,6 +2066,8 @@ public class MatrixController : MonoBehaviour
         {
 
         }
+
+        selectedElements.Clear();
     }
 
     public void changeElementsTypeToBee(Vector3 startPos)
@@ -2088,7 +2090,7 @@ public class MatrixController : MonoBehaviour
 
             TweenParms parms = new TweenParms();
 
-            parms.Prop("localPosition", toRemove.transform.position);
+            parms.Prop("localPosition", toRemove.transform.localPosition);
             parms.Ease(EaseType.Linear);
 
             if (hi == 2)
@@ -2299,7 +2301,7 @@ public class MatrixController : MonoBehaviour
             x *= magnitude * damper;
             y *= magnitude * damper;
 
-            _camera.transform.position = new Vector3(x, y, originalCamPos.z);
+            _camera.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 
             yield return null;
         }

@@ -17,6 +17,7 @@ public class BoardTests
             play.Board(level);
             Assert.Equal(LevelData.instance.matrixWidth * LevelData.instance.matrixHeight, MatrixController.instance.editor_getCells().Count);
             Assert.DoesNotContain(MatrixController.instance.editor_getCells(), c => c.isActive && c.isFree);
+            Assert.DoesNotContain(MatrixController.instance.editor_getElements(), e => e.shoudBeRemoved);
         }
         play.Board(2);
         Assert.Equal(new[] { 19, 20, 27, 28, 35, 36 }, MatrixController.instance.editor_getCells().Where(c => c.coverType != -1).Select(c => c.index));
@@ -28,6 +29,11 @@ public class BoardTests
         Assert.Equal(3, MatrixController.instance.editor_getElements().Count(e => e.type == 101));
         play.Board(5);
         Assert.Equal(new[] { 501, 501, 601 }, new[] { 27, 35, 60 }.Select(i => MatrixController.instance.getElemetWithIndex(i).type));
+        Assert.Equal(new[] { "type_503", "type_503", "type_601" }, new[] { 27, 35, 60 }.Select(i => MatrixController.instance.getElemetWithIndex(i).testSprite.spriteName));
+        // A level wider than the scene's eight columns.
+        play.Board(play.Level(909, 10, "1:3", "2 1 3 2 1 3 2 1 1", "1 3 2 1 3 2 1 2 2", "3 2 1 3 2 1 2 3 3")).Do("swipe 6 1 up");
+        Assert.Equal(1, MatrixController.instance.makedMovesCount);
+        Assert.DoesNotContain(MatrixController.instance.editor_getCells(), c => c.isActive && c.isFree);
     }
 
     [Fact]

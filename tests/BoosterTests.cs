@@ -23,11 +23,15 @@ public class BoosterTests
         play.Do("click booster#3");
         Assert.All(ones, p => Assert.Equal(p.Value + 1, p.Key.multiplier));
 
-        play.Do("click booster#4");
+        // An element selected before a booster is let go, so the next tap selects anew.
+        Element first = MatrixController.instance.getElemetWithIndex(0), second = MatrixController.instance.getElemetWithIndex(5);
+        play.Tap(first).Do("click booster#4");
         Assert.True(Play.Shown("boostersPanel") && Play.Shown("boosterArrow"));
         play.Do("click cancelButton");
         Assert.False(Play.Shown("boostersPanel") || Play.Shown("boosterArrow"));
         Assert.Equal(1, Count(4));
+        play.Tap(second);
+        Assert.True(second.isSelected && !first.isSelected);
 
         play.Do("click booster#2");
         Element target = MatrixController.instance.editor_getElements().Find(e => e.rowId == 4 && e.columnId == 0);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,10 +10,15 @@ public class MapTests
     [Fact]
     public void TheMapShowsProgressTheCurrentLevelThePanelAndScrolls()
     {
+        // The map's positions are read alike where the decimal separator is a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         using var play = new Play();
+        CultureInfo.CurrentCulture = culture;
         GameDataController.instance.addCompletedLevel(1, 100, 3);
         GameDataController.instance.reduceHeart();
         play.Do("click playButton");
+        Assert.Equal(new Vector3(-1.5f, -2.2f, -3f), Selector(1).transform.localPosition);
 
         Assert.Equal(6, Play.All<LevelSelector>().Count());
         Assert.Equal(3, Play.All<MapTile>().Count());

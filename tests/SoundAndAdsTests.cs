@@ -19,7 +19,14 @@ public class SoundAndAdsTests
         play.Do("click exitButton");
         Assert.Equal("[audio] play mainMenuTheme", play.log.Last(l => l.StartsWith("[audio]")));
 
-        play.Do("click settingsButton", "click musicOffButton", "click soundsOffButton", "click closeButton");
+        // With the music off, the themes that follow a level's end are muted too.
+        play.Do("click settingsButton", "click musicOffButton", "click closeButton");
+        play.Board(931).Do("swipe 1 2 right");
+        Assert.True(play.Printed("[audio] play levelFailedTheme (muted)"));
+        play.Board(play.Level(932, 3, "1:3", Board)).Do("swipe 1 2 right", "wait 1.5");
+        Assert.True(play.Printed("[audio] play heromodeTheme (muted)"));
+
+        play.Do("click menuButton", "click soundsOffButton", "click resumeButton");
         play.Clear();
         play.Board(931).Do("swipe 1 2 right");
         Assert.Equal(new[] { "[audio] play gameplayTheme (muted)" }, play.log.Where(l => l.StartsWith("[audio]")));
