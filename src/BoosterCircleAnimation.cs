@@ -3,7 +3,6 @@
  * from the action label; playAction can replay it later.
  */
 using UnityEngine;
-using System;
 using System.Collections.Generic;
 
 public class BoosterCircleAnimation : LWFObject
@@ -20,8 +19,7 @@ public class BoosterCircleAnimation : LWFObject
 		string resourceFile = prefix + fileName;
 		// Load comes before attachMovie because attachMovie reads lwf and returns without
 		// attaching when it is null.
-		Load(resourceFile, prefix, string.Empty, 0.0f, 1.0f, 0, null, true,(Func<LWF.Data, bool>)null, (Action<LWFObject>)null,
-            (Action<LWFObject>)null, (Func<string, byte[]>)null, (Func<string, Texture2D>)null, (Action<Texture2D>)null);
+		Load(resourceFile, prefix, string.Empty, 0.0f, 1.0f, 0, null, true, null, null, null, null, null, null);
 		attachMovie();
 		playAction();
 	}

@@ -3,7 +3,6 @@
  * startGlow label; playAction restarts every attached movie there.
  */
 using UnityEngine;
-using System;
 using System.Collections.Generic;
 
 public class CircleAnimation : LWFObject
@@ -20,8 +19,7 @@ public class CircleAnimation : LWFObject
 		// Animations/glow.swf/glow.
 		string prefix = string.Format("Animations/{0}.swf/", fileName);
 		string resourceFile = prefix + fileName;
-		Load(resourceFile, prefix, string.Empty, 0.0f, 1.0f, 0, null, true,(Func<LWF.Data, bool>)null, (Action<LWFObject>)null,
-            (Action<LWFObject>)null, (Func<string, byte[]>)null, (Func<string, Texture2D>)null, (Action<Texture2D>)null);
+		Load(resourceFile, prefix, string.Empty, 0.0f, 1.0f, 0, null, true, null, null, null, null, null, null);
 		attachMovie();
 		playAction();
 	}

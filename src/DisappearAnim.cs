@@ -5,7 +5,6 @@
  * one before Start has run finds an empty list and has no effect.
  */
 using UnityEngine;
-using System;
 using System.Collections.Generic;
 
 public class DisappearAnim : LWFObject
@@ -28,8 +27,7 @@ public class DisappearAnim : LWFObject
 		// The prefix Animations/disappear.swf/ is passed separately from the full resource path
 		// Animations/disappear.swf/disappear.
 		string resourceFile = prefix + fileName;
-		Load(resourceFile, prefix, string.Empty, 0.0f, 1.0f, 0, null, true,(Func<LWF.Data, bool>)null, (Action<LWFObject>)null,
-            (Action<LWFObject>)null, (Func<string, byte[]>)null, (Func<string, Texture2D>)null, (Action<Texture2D>)null);
+		Load(resourceFile, prefix, string.Empty, 0.0f, 1.0f, 0, null, true, null, null, null, null, null, null);
 		attachMovie();
 	}
 	

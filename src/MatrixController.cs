@@ -1127,7 +1127,7 @@ public class MatrixController : MonoBehaviour
             {
                 Element elementWithDifferentRowId;
 
-                elsList.Sort(new Comparison<Element>((x, y) => x.rowId.CompareTo(y.rowId)));
+                elsList.Sort((x, y) => x.rowId.CompareTo(y.rowId));
 
                 bool isManhuserOnTop = false;
 
@@ -1202,7 +1202,7 @@ public class MatrixController : MonoBehaviour
             {
                 Element elementWithDifferentColumnId;
 
-                elsList.Sort(new Comparison<Element>((x, y) => x.columnId.CompareTo(y.columnId)));
+                elsList.Sort((x, y) => x.columnId.CompareTo(y.columnId));
 
                 bool isManhuserLeft = false;
 
@@ -1332,7 +1332,7 @@ public class MatrixController : MonoBehaviour
 
         if (_elementsToDeleteCount <= 0)
         {
-            elementsOnMatrix.Sort(new Comparison<Element>((x, y) => x.rowId.CompareTo(y.rowId)));
+            elementsOnMatrix.Sort((x, y) => x.rowId.CompareTo(y.rowId));
 
             for (int i = elementsOnMatrix.Count - 1; i >= 0; i--)
             {
@@ -1622,7 +1622,7 @@ public class MatrixController : MonoBehaviour
     {
         _elementsToDeleteCount += elsList.Count - 1;
 
-        elsList.Sort(new Comparison<Element>((x, y) => y.stopTime.CompareTo(x.stopTime)));
+        elsList.Sort((x, y) => y.stopTime.CompareTo(x.stopTime));
 
         complicatedElementToMoveTo = elsList[0];
 
@@ -2238,7 +2238,7 @@ public class MatrixController : MonoBehaviour
 
     public void removeElementsOnRow(int id)
     {
-        elementsOnMatrix.Sort(new Comparison<Element>((x, y) => x.matrixCellIndex.CompareTo(y.matrixCellIndex)));
+        elementsOnMatrix.Sort((x, y) => x.matrixCellIndex.CompareTo(y.matrixCellIndex));
 
         canMakeMove = false;
         
@@ -2263,7 +2263,7 @@ public class MatrixController : MonoBehaviour
         Handheld.Vibrate();
         StartCoroutine("Shake");
 
-        elementsOnMatrix.Sort(new Comparison<Element>((x, y) => x.matrixCellIndex.CompareTo(y.matrixCellIndex)));
+        elementsOnMatrix.Sort((x, y) => x.matrixCellIndex.CompareTo(y.matrixCellIndex));
 
         canMakeMove = false;
 
