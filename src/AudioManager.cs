@@ -69,15 +69,15 @@ public class AudioManager : MonoBehaviour {
     void Start () {
         // All sources are added here rather than in Awake, so a play call made before Start runs
         // finds them null.
-        themeSource = base.gameObject.AddComponent<AudioSource>();
-        plusOneSource = base.gameObject.AddComponent<AudioSource>();
-        strawberrySource = base.gameObject.AddComponent<AudioSource>();
-        carrotSource = base.gameObject.AddComponent<AudioSource>();
-        waterSource = base.gameObject.AddComponent<AudioSource>();
-        beeSource = base.gameObject.AddComponent<AudioSource>();
-        lotusSource = base.gameObject.AddComponent<AudioSource>();
-        bubbleSource = base.gameObject.AddComponent<AudioSource>();
-        effectSource = base.gameObject.AddComponent<AudioSource>();
+        themeSource = gameObject.AddComponent<AudioSource>();
+        plusOneSource = gameObject.AddComponent<AudioSource>();
+        strawberrySource = gameObject.AddComponent<AudioSource>();
+        carrotSource = gameObject.AddComponent<AudioSource>();
+        waterSource = gameObject.AddComponent<AudioSource>();
+        beeSource = gameObject.AddComponent<AudioSource>();
+        lotusSource = gameObject.AddComponent<AudioSource>();
+        bubbleSource = gameObject.AddComponent<AudioSource>();
+        effectSource = gameObject.AddComponent<AudioSource>();
 
         playMainMenuTheme();
     }

@@ -26,7 +26,7 @@ public class BaseAnnounce : MonoBehaviour
 		parms.Prop ("localPosition", new Vector3 (0, 0, DialogsController.instance.layerOrder));
 		parms.Ease (EaseType.EaseOutBack);
 		parms.Delay (0.1f);
-		HOTween.To (GetComponent<Transform>().gameObject.transform, 0.6f, parms);
+		HOTween.To (transform, 0.6f, parms);
 	}
 	
 	private void playCloseAnim ()
@@ -37,7 +37,7 @@ public class BaseAnnounce : MonoBehaviour
 		parms.Ease (EaseType.EaseInBack);
 		parms.OnComplete(deleteSelf);
 		parms.Delay (0.1f);
-		HOTween.To (GetComponent<Transform>().gameObject.transform, 0.6f, parms);
+		HOTween.To (transform, 0.6f, parms);
 	}
 	
 	private void deleteSelf ()

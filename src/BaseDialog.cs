@@ -50,7 +50,7 @@ public class BaseDialog : MonoBehaviour
 		parms.Prop ("localPosition", new Vector3 (0, 0, DialogsController.instance.layerOrder));
 		parms.Ease (EaseType.EaseOutBack);
 		parms.Delay (0.3f);
-		HOTween.To (transform.gameObject.gameObject.transform, 0.5f, parms);
+		HOTween.To (transform, 0.5f, parms);
 	}
 	
 	public void playCloseAnim ()
@@ -62,7 +62,7 @@ public class BaseDialog : MonoBehaviour
 		parms.Ease (EaseType.EaseInBack);
 		parms.OnComplete(deleteSelf);
 		parms.Delay (0.1f);
-		HOTween.To (transform.gameObject.gameObject.transform, 0.3f, parms);
+		HOTween.To (transform, 0.3f, parms);
 		
 		
 	}

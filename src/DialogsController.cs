@@ -173,14 +173,14 @@ public class DialogsController : MonoBehaviour  {
 		parms.Delay(0.1f);
 		parms.OnComplete(disableDialog);
 		
-		Holoville.HOTween.HOTween.To(dialog.gameObject.transform, 0.4f, parms);
+		Holoville.HOTween.HOTween.To(dialog.transform, 0.4f, parms);
 		}
 	
 	private void disableDialog()
 		{
 		for(int i = 0; i < openedDialogs.Count - 1; i ++)
 			{
-			openedDialogs[i].gameObject.SetActive(false);
+			openedDialogs[i].SetActive(false);
 			}
 		}
 	
@@ -191,7 +191,7 @@ public class DialogsController : MonoBehaviour  {
 		parms.Ease(Holoville.HOTween.EaseType.EaseOutExpo);
 		parms.Delay(0);
 		
-		Holoville.HOTween.HOTween.To(dialog.gameObject.transform, 0.4f, parms);
+		Holoville.HOTween.HOTween.To(dialog.transform, 0.4f, parms);
 		}
 
 	void Update()

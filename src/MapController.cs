@@ -78,9 +78,9 @@ public class MapController : MonoBehaviour {
 			mapTile.transform.localPosition = new Vector3 (0f, startYPos, -1f);
 			mapTilesList.Add(mapTile);
 
-			startYPos += mapTile.getSpriteHeight() * mapTile.gameObject.transform.localScale.y;
+			startYPos += mapTile.getSpriteHeight() * mapTile.transform.localScale.y;
 
-			Debug.Log ("scale == " + mapTile.gameObject.transform.localScale.y.ToString());
+			Debug.Log ("scale == " + mapTile.transform.localScale.y.ToString());
 		
 			tileIndex ++;
 		}

@@ -1274,7 +1274,7 @@ public class MatrixController : MonoBehaviour
                 parms.Prop("localPosition", new Vector3(0, 0, el.transform.localPosition.z));
                 parms.Ease(EaseType.EaseInBack);
 
-                HOTween.To(el.gameObject.transform, 0.8f, parms);
+                HOTween.To(el.transform, 0.8f, parms);
             }
         }
 
@@ -1299,7 +1299,7 @@ public class MatrixController : MonoBehaviour
             parms.Prop("localPosition", new Vector3(mCell.transform.localPosition.x, mCell.transform.localPosition.y, el.transform.localPosition.z));
             parms.Ease(EaseType.EaseOutBack);
 
-            HOTween.To(el.gameObject.transform, 0.8f, parms);
+            HOTween.To(el.transform, 0.8f, parms);
         }
 
         freeElementsList.Clear();
@@ -1656,7 +1656,7 @@ public class MatrixController : MonoBehaviour
 
             parms.Delay(delayToRemoveComplicatedElements);
 
-            HOTween.To(mElement.gameObject.transform, 0.7f, parms);
+            HOTween.To(mElement.transform, 0.7f, parms);
         }
     }
 
@@ -2100,7 +2100,7 @@ public class MatrixController : MonoBehaviour
 
             parms.Delay(0.01f);
 
-            HOTween.To(el.gameObject.transform, 0.9f, parms);
+            HOTween.To(el.transform, 0.9f, parms);
 
             el.matrixCellIndex = toRemove.matrixCellIndex;
             el.rowId = toRemove.rowId;

@@ -56,7 +56,7 @@ public class Panel : MonoBehaviour{
 		tParms.Prop("localPosition", new Vector3(0,-1.68f,-5));
 		tParms.Ease(EaseType.EaseOutBack);
 		tParms.Delay(0.2f);
-		HOTween.To(gameObject.gameObject.transform, 0.5f, tParms);
+		HOTween.To(transform, 0.5f, tParms);
 	}
 
 	void hidePanelAnim(){
@@ -64,7 +64,7 @@ public class Panel : MonoBehaviour{
 		tParms.Prop("localPosition", new Vector3(0,0.65f,-5));
 		tParms.Ease(EaseType.EaseInBack);
 		tParms.Delay(0.2f);
-		HOTween.To(gameObject.gameObject.transform, 0.3f, tParms);
+		HOTween.To(transform, 0.3f, tParms);
 	}
 
 	public void updateCoinsCountLabel(){
