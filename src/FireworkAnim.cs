@@ -25,9 +25,9 @@ public class FireworkAnim : LWFObject
 		fileName = "firework";
 
 		string prefix = string.Format("Animations/{0}.swf/", fileName);
-		string label_name = prefix + fileName;
+		string resourceFile = prefix + fileName;
 		
-		Load(label_name, prefix, string.Empty);
+		Load(resourceFile, prefix, string.Empty);
 	}
 	
 	public void attachMovie ()

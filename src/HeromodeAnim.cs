@@ -19,9 +19,9 @@ public class HeromodeAnim : LWFObject
 		fileName = "heromodeLight";
 
 		string prefix = string.Format("Animations/{0}.swf/", fileName);
-		string label_name = prefix + fileName;
+		string resourceFile = prefix + fileName;
 
-		Load(label_name, prefix, string.Empty);
+		Load(resourceFile, prefix, string.Empty);
 		
 		attachMovie();
 	}

@@ -18,9 +18,9 @@ public class MIllAnim : LWFObject {
         linkage_name = "mill";
         fileName = "mill";
 
-        var filename = string.Format("Animations/{0}.swf/", fileName);
-        var basename = filename + fileName;
-        Load(basename, filename, string.Empty, 0, 1, 0, null, true, null, null, null, null, null, null);
+        var prefix = string.Format("Animations/{0}.swf/", fileName);
+        var resourceFile = prefix + fileName;
+        Load(resourceFile, prefix, string.Empty, 0, 1, 0, null, true, null, null, null, null, null, null);
 
         attachMovie();
     }

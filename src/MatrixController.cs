@@ -148,10 +148,9 @@ public class MatrixController : MonoBehaviour
                     type = 2;
                 }
         
-                GameObject mCellPrefab;
-                mCellPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/matrixCell"));
+                GameObject cellObj = (GameObject)Instantiate(Resources.Load("Prefabs/matrixCell"));
 
-                MatrixCell matrixCell = mCellPrefab.GetComponent<MatrixCell>();
+                MatrixCell matrixCell = cellObj.GetComponent<MatrixCell>();
 
                 matrixCell.transform.parent = gameObject.transform;
 
@@ -251,10 +250,9 @@ public class MatrixController : MonoBehaviour
             {
                 if (isCellActive(matrixCellIndex) && isCellFree(matrixCellIndex))
                 {
-                    GameObject elPrefab;
-                    elPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/testElement"));
+                    GameObject elObj = (GameObject)Instantiate(Resources.Load("Prefabs/testElement"));
 
-                    Element element = elPrefab.GetComponent<Element>();
+                    Element element = elObj.GetComponent<Element>();
 
                     element.transform.parent = transform;
 
@@ -315,10 +313,9 @@ public class MatrixController : MonoBehaviour
         bool needMove = true;
         do
         {
-            GameObject prefab;
-            prefab = (GameObject)Instantiate(Resources.Load("Prefabs/testElement"));
+            GameObject elObj = (GameObject)Instantiate(Resources.Load("Prefabs/testElement"));
 
-            Element element = prefab.GetComponent<Element>();
+            Element element = elObj.GetComponent<Element>();
             element.transform.parent = transform;
             element.matrixCellIndex = -1;
 
@@ -2074,9 +2071,8 @@ public class MatrixController : MonoBehaviour
     {
         for (int hi = 0; hi < 3; hi++)
         {
-            GameObject elPrefab;
-            elPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/testElement"));
-            Element el = elPrefab.GetComponent<Element>();
+            GameObject elObj = (GameObject)Instantiate(Resources.Load("Prefabs/testElement"));
+            Element el = elObj.GetComponent<Element>();
             el.transform.parent = transform;
             el.transform.position = startPos;
 
@@ -2193,9 +2189,8 @@ public class MatrixController : MonoBehaviour
     {
         if (cell.isFree)
         {
-            GameObject elPrefab;
-            elPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/testElement"));
-            Element element = elPrefab.GetComponent<Element>();
+            GameObject elObj = (GameObject)Instantiate(Resources.Load("Prefabs/testElement"));
+            Element element = elObj.GetComponent<Element>();
             element.transform.parent = transform;
 
             element.matrixCellIndex = cell.index;

@@ -24,9 +24,9 @@ public class RollerAnim : LWFObject
 		fileName = "laser";
 
 		string prefix = string.Format("Animations/{0}.swf/", fileName);
-		string label_name = prefix + fileName;
+		string resourceFile = prefix + fileName;
 
-		Load(label_name, prefix, string.Empty);
+		Load(resourceFile, prefix, string.Empty);
 		
 		attachMovie();
 	}

@@ -26,9 +26,9 @@ public class ShovelAnim : LWFObject
 		fileName = "shovel";
 
 		string prefix = string.Format("Animations/{0}.swf/", fileName);
-		string label_name = prefix + fileName;
+		string resourceFile = prefix + fileName;
 
-		Load(label_name, prefix, string.Empty);
+		Load(resourceFile, prefix, string.Empty);
 		
 		attachMovie();
 	}

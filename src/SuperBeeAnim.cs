@@ -22,9 +22,9 @@ public class SuperBeeAnim : LWFObject
 		linkage_name = "hummer";
 
 		string prefix = string.Format("Animations/{0}.swf/", fileName);
-		string label_name = prefix + fileName;
+		string resourceFile = prefix + fileName;
 
-		Load(label_name, prefix, string.Empty);
+		Load(resourceFile, prefix, string.Empty);
 		
 		attachMovie();
 		playAction ();
