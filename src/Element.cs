@@ -332,8 +332,7 @@ public class Element : MonoBehaviour {
 			posList.Clear();
 			return;
 		}
-		float distance = 0;
-		distance = Vector3.Distance(transform.localPosition, posList[_index]);
+		float distance = Vector3.Distance(transform.localPosition, posList[_index]);
 		float speed = 12;
 		if (transform.localPosition.x != posList[_index].x 
 		    ) {
@@ -501,8 +500,8 @@ public class Element : MonoBehaviour {
 		_holderActive = false;
 		canBeMoved = true;
 		holder.removeHolder();
-	#region Dirty
 	}
+	#region Dirty
 
 	public void playTransformToDirty() {
 		switch (_type) {
@@ -534,9 +533,9 @@ public class Element : MonoBehaviour {
 
 	public void setClean() {
 		isDirty = false;
+	}
 	#endregion
 	#region Other
-	}
 
 	public void setSelected(bool selected) {
 		_isSelected = selected;

@@ -89,9 +89,6 @@ public class LevelSelectDialog : MonoBehaviour
 		setStarsSprite();
 		
 		addRequiredElements();
-		
-		float posX = -1.45f;
-		float posY = -0.65f;
 		}
 
 	public void reloadBooster()

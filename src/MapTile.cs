@@ -38,12 +38,6 @@ public class MapTile : MonoBehaviour
             _tileId = 777;
         }
 
-        int mapSpriteId = 0;
-        if (_tileId > 7)
-        {
-            mapSpriteId = 1;
-        }
-
         tileSprite.SetSprite(sprId.ToString());
         clearSelectors();
         if (_tileId > 0 && _tileId <= MapControllerN.instance.mapLenght)

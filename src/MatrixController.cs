@@ -840,7 +840,6 @@ public class MatrixController : MonoBehaviour
         CancelInvoke("playHintAnim");
 
         int cellIndexToCheck = 0;
-        int lastType = -1;
 
         allHintsList.Clear();
 
