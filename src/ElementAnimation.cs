@@ -50,10 +50,10 @@ public class ElementAnimation : LWFObject {
 				fileName = "beehive";
 				break;
 		}
-		string path = string.Format("Animations/{0}.swf/", fileName);
-		string filename = path + fileName;
+		string prefix = string.Format("Animations/{0}.swf/", fileName);
+		string resourceFile = prefix + fileName;
 
-		Load( filename, path, string.Empty, 0, 1.0f, 0, null, true, null, null, null, null, null, null);
+		Load( resourceFile, prefix, string.Empty, 0, 1.0f, 0, null, true, null, null, null, null, null, null);
 
 		attachMovie();
 	}

@@ -73,9 +73,9 @@ public class LevelParser : MonoBehaviour {
 
 
 			XmlNodeList goalNodeList = xmlDocument.GetElementsByTagName ("goalElements");
-			foreach (XmlNode goalLemetnsNode in goalNodeList) {
-				XmlNodeList allLemetnsNodeList = goalLemetnsNode.ChildNodes;
-				foreach (XmlNode element in allLemetnsNodeList) {
+			foreach (XmlNode goalElementsNode in goalNodeList) {
+				XmlNodeList allGoalElementsNodeList = goalElementsNode.ChildNodes;
+				foreach (XmlNode element in allGoalElementsNodeList) {
 					XmlNodeList elementDataNodeList = element.ChildNodes;
 					int goalCount = 0;
 					int type = -1;

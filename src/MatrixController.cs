@@ -1125,30 +1125,30 @@ public class MatrixController : MonoBehaviour
 
                 elsList.Sort((x, y) => x.rowId.CompareTo(y.rowId));
 
-                bool isManhuserOnTop = false;
+                bool isDifferentElementOnTop = false;
 
                 if (elsList[0].rowId == elsList[1].rowId)
                 {
                     elementWithDifferentRowId = elsList[2];
 
                     if (elsList[2].rowId < elsList[0].rowId)
-                        isManhuserOnTop = true; 
+                        isDifferentElementOnTop = true; 
                     else
-                        isManhuserOnTop = false;
+                        isDifferentElementOnTop = false;
                 }
                 else
                 {
                     elementWithDifferentRowId = elsList[0];
 
                     if (elsList[0].rowId < elsList[1].rowId)
-                        isManhuserOnTop = true;
+                        isDifferentElementOnTop = true;
                     else
-                        isManhuserOnTop = false;
+                        isDifferentElementOnTop = false;
                 }
 
                 Element forChecking;
 
-                if (isManhuserOnTop)
+                if (isDifferentElementOnTop)
                 {
                     forChecking = elementsOnMatrix.Find(x => x.matrixCellIndex == (elementWithDifferentRowId.matrixCellIndex + 1));
                 }
@@ -1200,30 +1200,30 @@ public class MatrixController : MonoBehaviour
 
                 elsList.Sort((x, y) => x.columnId.CompareTo(y.columnId));
 
-                bool isManhuserLeft = false;
+                bool isDifferentElementLeft = false;
 
                 if (elsList[0].columnId == elsList[1].columnId)
                 {
                     elementWithDifferentColumnId = elsList[2];
 
                     if (elsList[2].columnId < elsList[0].columnId)
-                        isManhuserLeft = true; 
+                        isDifferentElementLeft = true; 
                     else
-                        isManhuserLeft = false;
+                        isDifferentElementLeft = false;
                 }
                 else
                 {
                     elementWithDifferentColumnId = elsList[0];
 
                     if (elsList[0].columnId < elsList[1].columnId)
-                        isManhuserLeft = true;
+                        isDifferentElementLeft = true;
                     else
-                        isManhuserLeft = false;
+                        isDifferentElementLeft = false;
                 }
 
                 Element forChecking;
 
-                if (isManhuserLeft)
+                if (isDifferentElementLeft)
                 {
                     forChecking = elementsOnMatrix.Find(x => x.matrixCellIndex == (elementWithDifferentColumnId.matrixCellIndex + rowsCount));
                 }
